@@ -39,8 +39,7 @@ namespace BLOGBLL.Tests
         public void WriteReadEditAndDeletePost()
         {
             string account = NewAccount();
-            Data.CreatePostCategory("Notes", account);
-            string categoryID = Data.GetPostCategoryList(account).Rows[0]["PostCategoryID"].ToString();
+            string categoryID = NewPostCategory(account);
             Assert.True(Data.CreatePost(account, "2", categoryID, "First", "Hello", "1", "1", "0"));
             string postID = Data.GetPostList(account, null, null, null, null).Rows[0]["PostID"].ToString();
 
@@ -98,8 +97,7 @@ namespace BLOGBLL.Tests
         {
             string owner = NewAccount(), other = NewAccount();
             string postID = NewPost(owner);
-            Data.CreatePostCategory("Notes", owner);
-            string categoryID = Data.GetPostCategoryList(owner).Rows[0]["PostCategoryID"].ToString();
+            string categoryID = NewPostCategory(owner);
             var security = new Security();
             Assert.True(security.CheckAccountManagePost(owner, postID));
             Assert.False(security.CheckAccountManagePost(other, postID));
@@ -112,8 +110,7 @@ namespace BLOGBLL.Tests
         {
             string account = NewAccount();
             string word = Guid.NewGuid().ToString("N");
-            Data.CreatePostCategory("Notes", account);
-            string categoryID = Data.GetPostCategoryList(account).Rows[0]["PostCategoryID"].ToString();
+            string categoryID = NewPostCategory(account);
             Data.CreatePost(account, "1", categoryID, "a " + word, "x", "1", "1", "0");
             Data.CreatePost(account, "2", "", "b", "it's " + word, "0", "1", "0");
             Data.CreatePost(account, "2", "", "c", "y", "1", "1", "0");
@@ -150,8 +147,7 @@ namespace BLOGBLL.Tests
         public void DeletingACategoryKeepsItsPosts()
         {
             string account = NewAccount();
-            Data.CreatePostCategory("Notes", account);
-            string categoryID = Data.GetPostCategoryList(account).Rows[0]["PostCategoryID"].ToString();
+            string categoryID = NewPostCategory(account);
             string postID = NewPost(account, postCategoryID: categoryID);
             Data.DeletePostCategory(categoryID);
             Assert.Equal(DBNull.Value, Data.GetPostDetail(postID)["PostCategoryID"]);

@@ -26,6 +26,13 @@ namespace BLOGBLL.Tests
             return Data.GetPostList(account, null, null, null, title).Rows[0]["PostID"].ToString();
         }
 
+        // Adds the post category "Notes" to the account and returns its PostCategoryID.
+        public static string NewPostCategory(string account)
+        {
+            Data.CreatePostCategory("Notes", account);
+            return Data.GetPostCategoryList(account).Rows[0]["PostCategoryID"].ToString();
+        }
+
         public static int Clicks(string account)
         {
             return Convert.ToInt32(Data.GetUserOriginalInfoByAccount(account)["Clicks"]);
