@@ -61,16 +61,15 @@ namespace BLOGBLL
         /// 检查用户是否有管理该分类的权力
         /// </summary>
         /// <param name="sAccount">当前用户</param>
-        /// <param name="sPostID">指定分类</param>
+        /// <param name="sCategoryID">指定分类</param>
         /// <returns>True：有权限；False：无权限</returns>
-        public bool CheckAccountManagePostCategory(string sAccount, string sPostID)
+        public bool CheckAccountManagePostCategory(string sAccount, string sCategoryID)
         {
             SqlDatabase db = GetDb();
 
             DbCommand dbCommand = db.GetStoredProcCommand("CheckAccountManagePostCategory");
             db.AddInParameter(dbCommand, "Account", DbType.String, sAccount);
-            // sPostID holds the category ID here and is sent as CategoryID.
-            db.AddInParameter(dbCommand, "CategoryID", DbType.String, sPostID);
+            db.AddInParameter(dbCommand, "CategoryID", DbType.String, sCategoryID);
             return Convert.ToBoolean(db.ExecuteScalar(dbCommand));
         }
     }
